@@ -32,7 +32,7 @@ namespace Logon_Screen_Spinner
                 {
                     if (args[0] == "/reset")
                     {
-                        fol = (string)REG.GetValue("Theme_Folder");
+                        fol = (string)REG.GetValue("Theme_folder");
                     }
                     else
                     {
