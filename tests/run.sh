@@ -27,16 +27,17 @@ call() {
 gone() { [[ ! -e $1 ]]; result $? "$1 is still there"; }
 
 fresh
-call "$x86 ${t}logonimg1.jpg" /install "$t" 2
-call "$x86 ${t}logonimg2.jpg"
-call "$x86 ${t}logonimg1.jpg"
-call "$x86 ${t}logonimg2.jpg"
+call "$x86 ${t}\logon\img1.jpg" /install "$t" 2
+call "$x86 ${t}\logon\img2.jpg"
+call "$x86 ${t}\logon\img1.jpg"
+call "$x86 ${t}\logon\img2.jpg"
+call "$x86 ${t} Sea\logon\img1.jpg" /install "$t Sea" 2
 
 fresh
-call "$x86 ${t}logonimg1.jpg" /install "$t" 3
-call "$x86 ${t}logonimg2.jpg"
-call "$x86 ${t}logonimg1.jpg" /reset
-call "$x86 ${t}logonimg2.jpg"
+call "$x86 ${t}\logon\img1.jpg" /install "$t" 3
+call "$x86 ${t}\logon\img2.jpg"
+call "$x86 ${t}\logon\img1.jpg" /reset
+call "$x86 ${t}\logon\img2.jpg"
 
 fresh
 call "$x86 lost" /disable
@@ -49,7 +50,7 @@ call "$x86 lost" /remove Winter
 
 fresh
 mkdir 'C:\Windows\SysWOW64' 'C:\Program Files (x86)\ExpoThemes\Autumn'
-call "$x64 ${t}logonimg1.jpg" /install "$t" 2
+call "$x64 ${t}\logon\img1.jpg" /install "$t" 2
 call "$x64 lost" /remove Autumn
 gone 'C:\Program Files (x86)\ExpoThemes\Autumn'
 

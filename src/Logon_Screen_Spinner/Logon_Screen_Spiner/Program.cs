@@ -83,7 +83,7 @@ namespace Logon_Screen_Spinner
                 }
             }
             REG.SetValue("Count", count);
-            string file = fol + @"\logon\img" + Convert.ToString(count) + ".jpg";
+            string file = "\"" + fol + @"\logon\img" + Convert.ToString(count) + ".jpg\"";
             //Execute
             if (x64)
             {
