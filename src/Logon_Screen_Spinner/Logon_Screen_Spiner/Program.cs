@@ -10,7 +10,7 @@ namespace Logon_Screen_Spinner
         static void Main(string[] args)
         {
             string fol = "";
-            int total = 1, count = 1;
+            int count = 1;
             bool x64 = false;
             if (Directory.Exists(@"C:\Windows\SysWOW64"))
             {
@@ -24,8 +24,7 @@ namespace Logon_Screen_Spinner
                 if (args[0] == "/install")
                 {
                     fol = args[1];
-                    total = Convert.ToInt32(args[2]);
-                    REG.SetValue("Total", total);
+                    REG.SetValue("Total", Convert.ToInt32(args[2]));
                     REG.SetValue("Theme_folder", args[1]);
                 }
                 else
